@@ -17,7 +17,7 @@ namespace AlnoNor.ETL.Texas.ImportWellBoreRaw
         static void Main(string[] args)
         {
             string strAPI = "";
-            string strFullFileName = Environment.CurrentDirectory + "\\DataFile\\dbf900.txt";
+            string strFullFileName = Path.Combine(Environment.CurrentDirectory, "DataFile", "dbf900.txt");
 
             StreamReader streamReader = new System.IO.StreamReader(strFullFileName);
 
@@ -391,8 +391,8 @@ namespace AlnoNor.ETL.Texas.ImportWellBoreRaw
 
             // The columns are named separately from the value order below, so column and value
             // positions must be kept in step when either list is edited.
-            sql = sql + @" INSERT INTO OldLocationSegment(Status, API, RRCTAPERECORDID, WBLEASENAME, WBSECBLKSURVEYLOC, WBWELLLOCMILES, 
-                WBWELLLOCDIRECTION, WBWELLLOCNEARESTTOWN, FILLER1, WBDISTFROMSURVEYLINES, WBDISTDIRECTNEARWELL, FILLER2, InsertDate)VALUES (" +
+            sql = sql + @" INSERT INTO OldLocationSegment(Status, API, RRCTAPERECORDID, WBLEASENAME, WBSECBLKSURVEYLOC, FILLER1, WBWELLLOCMILES, 
+                WBWELLLOCDIRECTION, WBWELLLOCNEARESTTOWN, FILLER2, WBDISTFROMSURVEYLINES, WBDISTDIRECTNEARWELL, InsertDate)VALUES (" +
      0 + ", " + SQLHelpers.FormatSqlString(api)
      + ", " + SQLHelpers.FormatSqlString(RRCTAPERECORDID)
      + ", " + SQLHelpers.FormatSqlString(WBLEASENAME)
