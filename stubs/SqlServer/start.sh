@@ -6,7 +6,7 @@ set -e
 cd "$(dirname "$0")"
 answers() { (exec 3<>/dev/tcp/127.0.0.1/1433) 2>/dev/null; }
 answers && exit 0
-ls /usr/lib/postgresql/*/bin/pg_ctl >/dev/null 2>&1 || { apt-get update && apt-get install -y postgresql; }
+ls /usr/lib/postgresql/*/bin/pg_ctl >/dev/null 2>&1 || { apt-get update && DEBIAN_FRONTEND=noninteractive apt-get install -y postgresql; }
 BIN=$(ls -d /usr/lib/postgresql/*/bin | tail -1)
 DIR=$(grep -o 'Host=[^;]*' Postgres.cs | cut -d= -f2)
 DB=$(grep -o 'Database=[^;]*' Postgres.cs | cut -d= -f2)
