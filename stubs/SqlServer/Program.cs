@@ -52,24 +52,28 @@ static void Serve(TcpClient client)
             else if (type == 0x0E)
             {
                 short request = BitConverter.ToInt16(message, BitConverter.ToInt32(message, 0));
-                byte[] descriptor = BitConverter.GetBytes(request == 5 ? ++txId : txId);
-                if (request == 5)
-                    tx = pg.BeginTransaction();
-                else if (request == 7)
-                    tx.Commit();
-                else
-                    tx.Rollback();
-                if (request != 5)
-                    tx = null;
-                reply.Write((byte)0xE3); // ENVCHANGE 8 begin (new value), 9 commit or 10 rollback (old value)
+                byte[] descriptor = new byte[] { 8 }.Concat(BitConverter.GetBytes(request == 5 ? ++txId : txId)).ToArray();
+                byte[] none = { 0 };
+                reply.Write((byte)0xE3); // ENVCHANGE: 8 begin with the new descriptor, 9 commit or 10 rollback with the old
                 reply.Write((short)11);
-                reply.Write((byte)(request == 5 ? 8 : request + 2));
-                if (request != 5)
-                    reply.Write((byte)0);
-                reply.Write((byte)8);
-                reply.Write(descriptor);
                 if (request == 5)
-                    reply.Write((byte)0);
+                {
+                    tx = pg.BeginTransaction();
+                    reply.Write((byte)8);
+                    reply.Write(descriptor);
+                    reply.Write(none);
+                }
+                else
+                {
+                    if (request == 7)
+                        tx.Commit();
+                    else
+                        tx.Rollback();
+                    tx = null;
+                    reply.Write((byte)(request + 2));
+                    reply.Write(none);
+                    reply.Write(descriptor);
+                }
                 Done(reply, 0, 0);
             }
         }
