@@ -13,8 +13,9 @@ DB=$(grep -o 'Database=[^;]*' Postgres.cs | cut -d= -f2)
 pg() { runuser -u postgres -- "$BIN/$@"; }
 mkdir -p "$DIR" && chown postgres "$DIR"
 [ -f "$DIR/data/PG_VERSION" ] || pg initdb -D "$DIR/data" -U postgres -A trust >/dev/null
-pg pg_ctl status -D "$DIR/data" >/dev/null ||
-    pg pg_ctl start -w -D "$DIR/data" -l "$DIR/postgres.log" -o "-k $DIR -c listen_addresses=''" >/dev/null
+# A server that does not answer on the socket is gone: its lock files are left over and go too.
+pg pg_isready -q -h "$DIR" || { rm -f "$DIR/data/postmaster.pid" "$DIR"/.s.PGSQL.*;
+    pg pg_ctl start -w -D "$DIR/data" -l "$DIR/postgres.log" -o "-k $DIR -c listen_addresses=''" >/dev/null; }
 pg dropdb -h "$DIR" --if-exists "$DB"
 pg createdb -h "$DIR" "$DB"
 { echo 'CREATE DOMAIN datetime AS timestamp;'; cat ../../sql/CreateTables.sql; } |
