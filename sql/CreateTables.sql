@@ -39,7 +39,7 @@ CREATE TABLE WellBoreTechnicalDataFormsFile (
 
 CREATE TABLE OldLocationSegment (
     Status int, API varchar(8), RRCTAPERECORDID varchar(2), WBLEASENAME varchar(8),
-    WBSECBLKSURVEYLOC varchar(8), FILLER1 varchar(1), WBWELLLOCMILES varchar(2),
+    WBSECBLKSURVEYLOC varchar(8), FILLER1 varchar(8), WBWELLLOCMILES varchar(2),
     WBWELLLOCDIRECTION varchar(1), WBWELLLOCNEARESTTOWN varchar(1), FILLER2 varchar(1),
     WBDISTFROMSURVEYLINES varchar(8), WBDISTDIRECTNEARWELL varchar(2), InsertDate datetime
 );

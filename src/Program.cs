@@ -19,7 +19,7 @@ namespace AlnoNor.ETL.Texas.ImportWellBoreRaw
             string strAPI = "";
             string strFullFileName = Path.Combine(Environment.CurrentDirectory, "DataFile", "dbf900.txt");
 
-            StreamReader streamReader = new System.IO.StreamReader(strFullFileName);
+            using StreamReader streamReader = new System.IO.StreamReader(strFullFileName);
 
             string strConn = ConfigurationManager.ConnectionStrings["vNextDW_TXWellBoreRawConnString"].ConnectionString;
 
@@ -34,8 +34,8 @@ namespace AlnoNor.ETL.Texas.ImportWellBoreRaw
                 string sql = "";
                 int batchCnt = 0;
                 // Taken once, so every row from this run carries the same InsertDate. The parsers
-                // embed it through DateTime's default ToString, whose text depends on the process
-                // culture and must be a form SQL Server can convert.
+                // embed it in the ISO 8601 form ("s"), which SQL Server converts whatever the
+                // process culture.
                 DateTime insertDate = DateTime.Now;
                 // Reads to the end of the file; a line shorter than the widest offset its segment
                 // parser reads throws ArgumentOutOfRangeException from Substring, and that stops
@@ -368,7 +368,7 @@ namespace AlnoNor.ETL.Texas.ImportWellBoreRaw
      + ", " + SQLHelpers.FormatSqlString(WBELEVATION)
      + ", " + SQLHelpers.FormatSqlString(WBELEVATIONCODE)
      + ", " + SQLHelpers.FormatSqlString(WBLOGFILERBA)
-     + ", '" + insertDate + @"') "; ;
+     + ", '" + insertDate.ToString("s") + @"') "; ;
 
         }
 
@@ -381,8 +381,8 @@ namespace AlnoNor.ETL.Texas.ImportWellBoreRaw
             string RRCTAPERECORDID = line.Substring(0, 2);
             string WBLEASENAME = line.Substring(2, 8);
             string WBSECBLKSURVEYLOC = line.Substring(10, 8);
-            string FILLER1 = line.Substring(26, 1);
-            string WBWELLLOCMILES = line.Substring(27, 2);
+            string FILLER1 = line.Substring(18, 8);
+            string WBWELLLOCMILES = line.Substring(26, 2);
             string WBWELLLOCDIRECTION = line.Substring(28, 1);
             string WBWELLLOCNEARESTTOWN = line.Substring(29, 1);
             string FILLER2 = line.Substring(30, 1);
@@ -404,7 +404,7 @@ namespace AlnoNor.ETL.Texas.ImportWellBoreRaw
      + ", " + SQLHelpers.FormatSqlString(FILLER2)
      + ", " + SQLHelpers.FormatSqlString(WBDISTFROMSURVEYLINES)
      + ", " + SQLHelpers.FormatSqlString(WBDISTDIRECTNEARWELL)
-     + ", '" + insertDate + @"') "; ;
+     + ", '" + insertDate.ToString("s") + @"') "; ;
         }
 
         /// <summary>
@@ -448,7 +448,7 @@ namespace AlnoNor.ETL.Texas.ImportWellBoreRaw
      + ", " + SQLHelpers.FormatSqlString(WBDIRECFROMSURSECT2)
      + ", " + SQLHelpers.FormatSqlString(WBWGS84LATITUDE)
      + ", " + SQLHelpers.FormatSqlString(WBWGS84LONGITUDE)
-     + ", '" + insertDate + @"') "; ;
+     + ", '" + insertDate.ToString("s") + @"') "; ;
         }
 
         /// <summary>
@@ -542,7 +542,7 @@ namespace AlnoNor.ETL.Texas.ImportWellBoreRaw
              + ", " + SQLHelpers.FormatSqlString(WBP15)
              + ", " + SQLHelpers.FormatSqlString(WBP12)
              + ", " + SQLHelpers.FormatSqlString(WBPlugDatePointer)
-             + ", '" + insertDate + @"') "; ;
+             + ", '" + insertDate.ToString("s") + @"') "; ;
         }
 
     }

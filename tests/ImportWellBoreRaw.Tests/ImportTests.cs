@@ -81,10 +81,10 @@ namespace AlnoNor.ETL.Texas.ImportWellBoreRaw.Tests
                 Assert.Equal("0", Query("SELECT count(*) FROM " + own)[0][0]);
 
             string old = lines[5];
-            Assert.Equal(new[] { old.Substring(2, 8), old.Substring(10, 8), old.Substring(26, 1), old.Substring(27, 2),
-                old.Substring(28, 1), old.Substring(29, 1), old.Substring(30, 1), old.Substring(31, 8), old.Substring(39, 2) },
-                Query("SELECT WBLEASENAME, WBSECBLKSURVEYLOC, FILLER1, WBWELLLOCMILES, WBWELLLOCDIRECTION, WBWELLLOCNEARESTTOWN, "
-                    + "FILLER2, WBDISTFROMSURVEYLINES, WBDISTDIRECTNEARWELL FROM OldLocationSegment WHERE API = $1", Api1).Single());
+            // The fields, in column order, tile the line with no gap or overlap.
+            Assert.Equal(old.Substring(2), string.Concat(Query("SELECT WBLEASENAME, WBSECBLKSURVEYLOC, FILLER1, "
+                + "WBWELLLOCMILES, WBWELLLOCDIRECTION, WBWELLLOCNEARESTTOWN, FILLER2, WBDISTFROMSURVEYLINES, "
+                + "WBDISTDIRECTNEARWELL FROM OldLocationSegment WHERE API = $1", Api1).Single()));
 
             List<string[]> completions = Query("SELECT WBOilCode, WBOilDist, WBOilLseNbr, WBOilWellNbr, WBGasCode, WBGasRrcID "
                 + "FROM WellBoreCompletionInfoSegment WHERE API = $1 ORDER BY WBOilCode", Api1);
