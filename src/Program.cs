@@ -303,7 +303,7 @@ namespace AlnoNor.ETL.Texas.ImportWellBoreRaw
                 + ", " + SQLHelpers.FormatSqlString(WBShutInMonth)
                 + ", " + SQLHelpers.FormatSqlString(WBOverrideBondedDepth)
                 + ", " + SQLHelpers.FormatSqlString(WBSubjTo14B2Flag)
-                + ", '" + insertDate + @"') "; ;
+                + ", '" + insertDate.ToString("s") + @"') "; ;
 
         }
 
