@@ -81,16 +81,16 @@ namespace AlnoNor.ETL.Texas.ImportWellBoreRaw
                     }
 
                     // Math.DivRem returns the quotient and writes the remainder to its out
-                    // argument, so iQuotient holds batchCnt % 5000. The test below is therefore
+                    // argument, so iRemainder holds batchCnt % 5000. The test below is therefore
                     // true whenever the count is a multiple of 5000, including 0.
-                    int iQuotient = 0;
-                    Math.DivRem(batchCnt, 5000, out iQuotient);
+                    int iRemainder = 0;
+                    Math.DivRem(batchCnt, 5000, out iRemainder);
                     // When the count is 0 (no counted record yet), sql is empty, so SaveData does
                     // nothing and the count is reset to 1. Because the count restarts at 1 rather
                     // than 0, the first flush comes after 4999 counted records and each later
                     // flush after another 4999. For example, counts 1..4999 accumulate and count
                     // 5000 triggers the save.
-                    if (iQuotient == 0)
+                    if (iRemainder == 0)
                     {
                         SaveData(sql, conn1);
                         batchCnt = 1;
