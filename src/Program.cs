@@ -303,7 +303,7 @@ namespace AlnoNor.ETL.Texas.ImportWellBoreRaw
                 + ", " + SQLHelpers.FormatSqlString(WBShutInMonth)
                 + ", " + SQLHelpers.FormatSqlString(WBOverrideBondedDepth)
                 + ", " + SQLHelpers.FormatSqlString(WBSubjTo14B2Flag)
-                + ", '" + insertDate.ToString("s") + @"') "; ;
+                + ", '" + insertDate.ToString("s") + @"') ";
 
         }
 
@@ -368,7 +368,7 @@ namespace AlnoNor.ETL.Texas.ImportWellBoreRaw
      + ", " + SQLHelpers.FormatSqlString(WBELEVATION)
      + ", " + SQLHelpers.FormatSqlString(WBELEVATIONCODE)
      + ", " + SQLHelpers.FormatSqlString(WBLOGFILERBA)
-     + ", '" + insertDate.ToString("s") + @"') "; ;
+     + ", '" + insertDate.ToString("s") + @"') ";
 
         }
 
@@ -404,7 +404,7 @@ namespace AlnoNor.ETL.Texas.ImportWellBoreRaw
      + ", " + SQLHelpers.FormatSqlString(FILLER2)
      + ", " + SQLHelpers.FormatSqlString(WBDISTFROMSURVEYLINES)
      + ", " + SQLHelpers.FormatSqlString(WBDISTDIRECTNEARWELL)
-     + ", '" + insertDate.ToString("s") + @"') "; ;
+     + ", '" + insertDate.ToString("s") + @"') ";
         }
 
         /// <summary>
@@ -448,7 +448,7 @@ namespace AlnoNor.ETL.Texas.ImportWellBoreRaw
      + ", " + SQLHelpers.FormatSqlString(WBDIRECFROMSURSECT2)
      + ", " + SQLHelpers.FormatSqlString(WBWGS84LATITUDE)
      + ", " + SQLHelpers.FormatSqlString(WBWGS84LONGITUDE)
-     + ", '" + insertDate.ToString("s") + @"') "; ;
+     + ", '" + insertDate.ToString("s") + @"') ";
         }
 
         /// <summary>
@@ -542,7 +542,7 @@ namespace AlnoNor.ETL.Texas.ImportWellBoreRaw
              + ", " + SQLHelpers.FormatSqlString(WBP15)
              + ", " + SQLHelpers.FormatSqlString(WBP12)
              + ", " + SQLHelpers.FormatSqlString(WBPlugDatePointer)
-             + ", '" + insertDate.ToString("s") + @"') "; ;
+             + ", '" + insertDate.ToString("s") + @"') ";
         }
 
     }
