@@ -19,7 +19,7 @@ namespace AlnoNor.ETL.Texas.ImportWellBoreRaw
             string strAPI = "";
             string strFullFileName = Path.Combine(Environment.CurrentDirectory, "DataFile", "dbf900.txt");
 
-            using StreamReader streamReader = new System.IO.StreamReader(strFullFileName);
+            using StreamReader streamReader = new StreamReader(strFullFileName);
 
             string strConn = ConfigurationManager.ConnectionStrings["vNextDW_TXWellBoreRawConnString"].ConnectionString;
 
@@ -149,7 +149,7 @@ namespace AlnoNor.ETL.Texas.ImportWellBoreRaw
                     cmd.ExecuteNonQuery();
                     trx.Commit();
                 }
-                catch (System.Exception ex)
+                catch (Exception ex)
                 {
                     // Rolls back only this batch, then rethrows so Main stops processing the file.
                     trx.Rollback();
